@@ -136,6 +136,22 @@ namespace Gsk {
 		}
 
 		/// <summary>
+		/// Set a filter function to call for all nodes in the scene being
+		/// replayed. The filter may call Default to keep the node's own handling.
+		/// </summary>
+		/// <param name="filter">
+		///     a node filter function
+		/// </param>
+		[Version ("4.22")]
+		public void SetNodeFilter(Gsk.RenderReplayNodeFilter filter)
+		{
+			// As with fonts, the GCHandle keeps the wrapper alive until native code calls
+			// DestroyNotify.
+			Gsk.Internal.RenderReplayNodeFilterNotifiedHandler filterWrapper = new Gsk.Internal.RenderReplayNodeFilterNotifiedHandler(filter);
+			Gsk.Internal.RenderReplay.SetNodeFilter(Handle, filterWrapper.NativeCallback, IntPtr.Zero, filterWrapper.DestroyNotify);
+		}
+
+		/// <summary>
 		/// Set a filter function to call for all textures that are loaded
 		/// by nodes in the scene being replayed. This includes cairo surfaces,
 		/// 'blur' and some other node types.

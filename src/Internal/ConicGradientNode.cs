@@ -15,6 +15,13 @@ namespace Gsk.Internal {
 		[DllImport("Gsk", EntryPoint = "gsk_conic_gradient_node_get_center")]
 		public static extern Graphene.Internal.PointUnownedHandle GetCenter(IntPtr node);
 
+		/// <summary>
+		/// The stops are borrowed from the node; nStops receives their count, the length to pass to
+		/// ToArray.
+		/// </summary>
+		[DllImport("Gsk", EntryPoint = "gsk_conic_gradient_node_get_color_stops")]
+		public static extern Gsk.Internal.ColorStopArrayUnownedHandle GetColorStops(IntPtr node, out UIntPtr nStops);
+
 		[DllImport("Gsk", EntryPoint = "gsk_conic_gradient_node_get_n_color_stops")]
 		public static extern UIntPtr GetNColorStops(IntPtr node);
 

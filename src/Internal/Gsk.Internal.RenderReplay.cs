@@ -120,6 +120,26 @@ namespace Gsk.Internal {
 		public static extern void SetFontFilter(Gsk.Internal.RenderReplayHandle self,Gsk.Internal.RenderReplayFontFilter filter,nint userData,GLib.Internal.DestroyNotify userDestroy);
 
 		/// <summary>
+		/// Set a filter function to call for all nodes in the scene being
+		/// replayed. When none is set, the default filter is used.
+		/// </summary>
+		/// <param name="self">
+		///     a #RenderReplay
+		/// </param>
+		/// <param name="filter">
+		///     a node filter function
+		/// </param>
+		/// <param name="userData">
+		///     user data for @filter
+		/// </param>
+		/// <param name="userDestroy">
+		///     destroy function for @user_data
+		/// </param>
+		[DllImport ("Gsk", EntryPoint="gsk_render_replay_set_node_filter")]
+		[Version ("4.22")]
+		public static extern void SetNodeFilter(Gsk.Internal.RenderReplayHandle self,Gsk.Internal.RenderReplayNodeFilter filter,nint userData,GLib.Internal.DestroyNotify userDestroy);
+
+		/// <summary>
 		/// Set a filter function to call for all textures that are loaded
 		/// by nodes in the scene being replayed. This includes cairo surfaces,
 		/// 'blur' and some other node types.
