@@ -122,7 +122,8 @@ namespace GObject.Internal
     {
         public static IntPtr NewWithProperties(Type type, ConstructArgument[] constructArguments)
         {
-            // GObject reads the values as one array of GValues, so they are copied side by side.
+            // GObject reads the values as one array of GValues, so they are copied side by side; the
+            // names go as LPStr, which is UTF-8 on Unix.
             var values = new byte[constructArguments.Length * Value.Size];
             for (var i = 0; i < constructArguments.Length; i++)
                 Marshal.Copy(constructArguments[i].Value.Handle, values, i * Value.Size, Value.Size);
@@ -138,7 +139,7 @@ namespace GObject.Internal
 
         [DllImport("libgobject-2.0.so.0")]
         private static extern IntPtr g_object_new_with_properties(nuint type, uint nProperties,
-            [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPUTF8Str)] string[] names, byte[] values);
+            [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPStr)] string[] names, byte[] values);
     }
 
     /// <summary>

@@ -21,4 +21,24 @@ internal static class Native
     }
 
     public static T Read<T>(SafeHandle handle) => Marshal.PtrToStructure<T>(handle.DangerousGetHandle());
+
+    public static readonly Graphene.Internal.RectData Bounds = new() { Origin = new() { X = 1, Y = 2 }, Size = new() { Width = 30, Height = 40 } };
+
+    public static Gdk.Internal.RGBAData Rgba(float red, float green, float blue) => new() { Red = red, Green = green, Blue = blue, Alpha = 1 };
+
+    public static IntPtr ColorNode(float red, float green, float blue)
+    {
+        using var rgba = Gdk.Internal.RGBAManagedHandle.Create(Rgba(red, green, blue));
+        using var bounds = Graphene.Internal.RectManagedHandle.Create(Bounds);
+        return Gsk.Internal.ColorNode.New(rgba, bounds);
+    }
+
+    /// <summary>The reference count of a GObject: the int after its class pointer.</summary>
+    public static int RefCount(IntPtr obj) => Marshal.ReadInt32(obj, IntPtr.Size);
+
+    /// <summary>The GType of a GObject: the first field of its class.</summary>
+    public static GObject.Type TypeOf(IntPtr obj) => new((nuint) Marshal.ReadIntPtr(Marshal.ReadIntPtr(obj)));
+
+    [DllImport("libgtk-4.so.1", EntryPoint = "gsk_render_node_get_type")]
+    public static extern nuint RenderNodeGetType();
 }
