@@ -1,5 +1,6 @@
-/* Stand-in for GSK's paths (see gsk.h): gsk_path_parse checks SVG path data, its commands and
- * their argument counts, and keeps the text in a reference-counted boxed path. Nothing is drawn. */
+/* Stand-in for GSK's paths and strokes (see gsk.h): gsk_path_parse checks SVG path data, its
+ * commands and their argument counts, and keeps the text in a reference-counted boxed path; a
+ * stroke keeps its line width. Nothing is drawn. */
 #include <string.h>
 #include "gsk.h"
 
@@ -92,4 +93,25 @@ gsk_path_parse (const char *string)
   self->ref_count = 1;
   self->data = g_strdup (string);
   return self;
+}
+
+typedef struct
+{
+  float line_width;
+} GskStroke;
+
+GskStroke *
+gsk_stroke_new (float line_width)
+{
+  GskStroke *self = g_new0 (GskStroke, 1);
+  self->line_width = line_width;
+  return self;
+}
+
+void gsk_stroke_free (GskStroke *self) { g_free (self); }
+
+gboolean
+gsk_stroke_equal (gconstpointer stroke1, gconstpointer stroke2)
+{
+  return ((const GskStroke *) stroke1)->line_width == ((const GskStroke *) stroke2)->line_width;
 }

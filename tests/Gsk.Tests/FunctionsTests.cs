@@ -42,4 +42,42 @@ public class FunctionsTests
         Assert.NotEqual(0u, quark.Value);
         Assert.Equal(quark, Functions.SerializationErrorQuark());
     }
+
+    [Fact]
+    public void PathParseTakesSvgPathDataAndAFillNodeKeepsThePath()
+    {
+        var path = Functions.PathParse("M 0 0 L 10 0 L 10 10 Z");
+
+        Assert.NotNull(path);
+        Assert.Null(Functions.PathParse("M 0"));
+        Assert.Null(Functions.PathParse("hello"));
+        Assert.Null(Functions.PathParse("M 0 0 Z 5 5"));
+        var fill = Gsk.Internal.FillNode.New(Native.ColorNode(1, 0, 0), path.Handle, FillRule.Winding);
+        Assert.Equal(path.Handle.DangerousGetHandle(), Gsk.Internal.FillNode.GetPath(fill).DangerousGetHandle());
+    }
+
+    [Fact]
+    public void TransformParseReadsTheFunctionList()
+    {
+        Assert.True(Functions.TransformParse("translate(10, 20) rotate(45) scale(2, 3)", out var transform));
+        Assert.False(transform!.Handle.IsInvalid);
+
+        Assert.True(Functions.TransformParse("none", out var identity));
+        Assert.True(identity!.Handle.IsInvalid);
+
+        Assert.False(Functions.TransformParse("spin(45)", out _));
+        Assert.False(Functions.TransformParse("rotate(45, 10)", out _));
+        Assert.False(Functions.TransformParse("rotate(45) x", out _));
+    }
+
+    [Fact]
+    public void StrokeEqualComparesLineWidths()
+    {
+        IntPtr thin = Native.StrokeNew(1), alsoThin = Native.StrokeNew(1), thick = Native.StrokeNew(2);
+
+        Assert.True(Functions.StrokeEqual(thin, alsoThin));
+        Assert.False(Functions.StrokeEqual(thin, thick));
+        foreach (var stroke in new[] { thin, alsoThin, thick })
+            Native.StrokeFree(stroke);
+    }
 }

@@ -41,4 +41,35 @@ internal static class Native
 
     [DllImport("libgtk-4.so.1", EntryPoint = "gsk_render_node_get_type")]
     public static extern nuint RenderNodeGetType();
+
+    [DllImport("libgtk-4.so.1", EntryPoint = "gsk_stroke_new")]
+    public static extern IntPtr StrokeNew(float lineWidth);
+
+    [DllImport("libgtk-4.so.1", EntryPoint = "gsk_stroke_free")]
+    public static extern void StrokeFree(IntPtr stroke);
+
+    /// <summary>A real font, loaded through Debian's Pango with its FreeType font map.</summary>
+    public static Pango.Font LoadFont(string description)
+    {
+        var fontMap = pango_ft2_font_map_new();
+        var desc = pango_font_description_from_string(description);
+        var font = pango_font_map_load_font(fontMap, pango_font_map_create_context(fontMap), desc);
+        pango_font_description_free(desc);
+        return GObject.Internal.InstanceWrapper.WrapHandle<Pango.Font>(font, true);
+    }
+
+    [DllImport("libpangoft2-1.0.so.0")]
+    private static extern IntPtr pango_ft2_font_map_new();
+
+    [DllImport("libpango-1.0.so.0")]
+    private static extern IntPtr pango_font_map_create_context(IntPtr fontMap);
+
+    [DllImport("libpango-1.0.so.0")]
+    private static extern IntPtr pango_font_description_from_string([MarshalAs(UnmanagedType.LPUTF8Str)] string description);
+
+    [DllImport("libpango-1.0.so.0")]
+    private static extern void pango_font_description_free(IntPtr description);
+
+    [DllImport("libpango-1.0.so.0")]
+    private static extern IntPtr pango_font_map_load_font(IntPtr fontMap, IntPtr context, IntPtr description);
 }
