@@ -1,5 +1,3 @@
-using System;
-
 namespace Gsk;
 
 ///<summary>The abstract base of the renderers: a `GskRenderer` is a GObject.</summary>

@@ -35,7 +35,7 @@ namespace Gsk.Internal {
 					Gsk.RenderNode nodeOwned = new Gsk.RenderNode(node);
 					Gsk.RenderNode __result;
 					__result = managedCallback(replayOwned, nodeOwned);
-					// The native caller takes a reference; a null result drops the node.
+					// The native caller owns the returned reference; a null result drops the node.
 					if (__result != null)
 						GObject.Internal.Object.Ref(__result.Handle);
 					return __result?.Handle ?? IntPtr.Zero;
