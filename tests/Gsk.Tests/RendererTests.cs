@@ -5,7 +5,6 @@ namespace Gsk.Tests;
 
 public class RendererTests
 {
-#pragma warning disable GirCore1007 // the legacy constructors are part of the surface under test
     [Fact]
     public void EachWayOfCreatingARendererGivesAWrapperThatOwnsOnlyItsToggleReference()
     {
@@ -16,7 +15,6 @@ public class RendererTests
         foreach (var renderer in new BroadwayRenderer[] { BroadwayRenderer.New(), BroadwayRenderer.NewWithProperties([]), new BroadwayRenderer() })
             AssertRenderer(renderer, BroadwayRenderer.GetGType(), BroadwayRenderer.NewFromPointer);
     }
-#pragma warning restore GirCore1007
 
     private static void AssertRenderer<T>(T renderer, GObject.Type type, Func<nint, bool, T> fromPointer) where T : Renderer
     {
