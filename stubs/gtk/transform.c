@@ -82,13 +82,11 @@ gsk_transform_parse (const char *string, GskTransform **out_transform)
   const char *s = skip_spaces (string);
 
   *out_transform = NULL;
-  if (strncmp (s, "none", 4) == 0 && *skip_spaces (s + 4) == '\0')
+  if (*s == '\0' || (strncmp (s, "none", 4) == 0 && *skip_spaces (s + 4) == '\0'))
     return TRUE;
   for (; *s; s = skip_spaces (s))
     if (!read_function (&s))
       return FALSE;
-  if (*skip_spaces (string) == '\0')
-    return TRUE;
 
   *out_transform = g_new0 (GskTransform, 1);
   (*out_transform)->ref_count = 1;
