@@ -29,7 +29,7 @@ namespace Gsk.Internal {
 					gch.Free();
 					if (__result != null)
 						GObject.Internal.Object.Ref(__result.Handle.DangerousGetHandle());
-					return __result.Handle.DangerousGetHandle();
+					return __result?.Handle.DangerousGetHandle() ?? IntPtr.Zero;
 				} catch (Exception e) {
 					// The exception is reported through GLib before it is rethrown.
 					GLib.UnhandledException.Raise(e);

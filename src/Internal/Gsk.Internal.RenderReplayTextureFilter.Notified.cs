@@ -35,7 +35,7 @@ namespace Gsk.Internal {
 					__result = managedCallback(replayOwned, textureOwned);
 					if (__result != null)
 						GObject.Internal.Object.Ref(__result.Handle.DangerousGetHandle());
-					return __result.Handle.DangerousGetHandle();
+					return __result?.Handle.DangerousGetHandle() ?? IntPtr.Zero;
 				} catch (Exception e) {
 					GLib.UnhandledException.Raise(e);
 					throw;

@@ -51,5 +51,10 @@ public class RenderReplayTests
         Assert.Same(font, fontSeen);
         Assert.Same(otherTexture, replay.FilterTexture(texture));
         Assert.Same(texture, textureSeen);
+
+        replay.SetFontFilter((r, f) => null!);
+        replay.SetTextureFilter((r, t) => null!);
+        Assert.Equal(IntPtr.Zero, Gsk.Internal.RenderReplay.FilterFont(replay.Handle, font.Handle.DangerousGetHandle()));
+        Assert.Equal(IntPtr.Zero, Gsk.Internal.RenderReplay.FilterTexture(replay.Handle, texture.Handle.DangerousGetHandle()));
     }
 }
