@@ -158,6 +158,7 @@ public sealed class ComponentTransfer : GLib.BoxedRecord, GObject.GTypeProvider,
     {
         var selfHandle = Handle;
         Gsk.Internal.ComponentTransfer.Free(selfHandle);
+        selfHandle.SetHandleAsInvalid();
     }
 
     nint GLib.BoxedRecord.GetHandle()

@@ -115,6 +115,7 @@ namespace Gsk {
 		public void Free()
 		{
 			Gsk.Internal.RenderReplay.Free(Handle);
+			Handle.SetHandleAsInvalid();
 		}
 
 		/// <summary>

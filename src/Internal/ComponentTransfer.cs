@@ -49,8 +49,8 @@ namespace Gsk.Internal {
 		public static extern Gsk.Internal.ComponentTransferOwnedHandle Copy(Gsk.Internal.ComponentTransferHandle other);
 
 		/// <summary>
-		/// Owned handles are already released through BoxedFree in ReleaseHandle; do not also pass
-		/// them here, or the memory is freed twice.
+		/// Owned handles are already released through BoxedFree in ReleaseHandle; one passed here
+		/// must be marked invalid after, or the memory is freed twice.
 		/// </summary>
 		[DllImport("Gsk", EntryPoint = "gsk_component_transfer_free")]
 		[Version("4.20")]

@@ -50,4 +50,12 @@ public class ComponentTransferTests
         Assert.False(ComponentTransfer.Equal(Ptr(table), Ptr(longerTable)));
         Assert.False(ComponentTransfer.Equal(Ptr(longerTable), Ptr(table)));
     }
+
+    [Fact]
+    public void FreeReleasesTheTransferOnlyOnce()
+    {
+        var transfer = ComponentTransfer.NewTable([0, 1]);
+        transfer.Free();
+        transfer.Dispose();
+    }
 }

@@ -57,4 +57,15 @@ public class RenderReplayTests
         Assert.Equal(IntPtr.Zero, Gsk.Internal.RenderReplay.FilterFont(replay.Handle, font.Handle.DangerousGetHandle()));
         Assert.Equal(IntPtr.Zero, Gsk.Internal.RenderReplay.FilterTexture(replay.Handle, texture.Handle.DangerousGetHandle()));
     }
+
+    [Fact]
+    public void FreeReleasesTheReplayOnlyOnce()
+    {
+        for (var i = 0; i < 3; i++)
+        {
+            var replay = RenderReplay.New();
+            replay.Free();
+            replay.Dispose();
+        }
+    }
 }
