@@ -70,7 +70,7 @@ namespace Gsk {
 		{
 			// The true flag tells the wrapper that it takes ownership of the returned font
 			// reference.
-			return (Pango.Font) GObject.Internal.InstanceWrapper.WrapHandle<Pango.Font>(Gsk.Internal.RenderReplay.FilterFont(Handle, font.Handle.DangerousGetHandle()), true);
+			return GObject.Internal.InstanceWrapper.WrapHandle<Pango.Font>(Gsk.Internal.RenderReplay.FilterFont(Handle, font.Handle.DangerousGetHandle()), true);
 		}
 
 		/// <summary>
@@ -105,7 +105,7 @@ namespace Gsk {
 		{
 			// The true flag tells the wrapper that it takes ownership of the returned texture
 			// reference.
-			return (Gdk.Texture) GObject.Internal.InstanceWrapper.WrapHandle<Gdk.Texture>(Gsk.Internal.RenderReplay.FilterTexture(Handle, texture.Handle.DangerousGetHandle()), true);
+			return GObject.Internal.InstanceWrapper.WrapHandle<Gdk.Texture>(Gsk.Internal.RenderReplay.FilterTexture(Handle, texture.Handle.DangerousGetHandle()), true);
 		}
 
 		/// <summary>

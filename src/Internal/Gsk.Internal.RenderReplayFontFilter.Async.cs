@@ -26,7 +26,7 @@ namespace Gsk.Internal {
 					Gsk.RenderReplay replayOwned = new Gsk.RenderReplay(Gsk.Internal.RenderReplayOwnedHandle.FromUnowned(replay));
 					// The false flag means the font wrapper does not take ownership of the
 					// borrowed font.
-					Pango.Font fontOwned = (Pango.Font) GObject.Internal.InstanceWrapper.WrapHandle<Pango.Font>(font, false);
+					Pango.Font fontOwned = GObject.Internal.InstanceWrapper.WrapHandle<Pango.Font>(font, false);
 					Pango.Font __result;
 					__result = managedCallback(replayOwned, fontOwned);
 					gch.Free();

@@ -21,7 +21,7 @@ namespace Gsk.Internal {
 				try {
 					// Copies the borrowed replay so the wrapper owns its own handle.
 					Gsk.RenderReplay replayOwned = new Gsk.RenderReplay(Gsk.Internal.RenderReplayOwnedHandle.FromUnowned(replay));
-					Pango.Font fontOwned = (Pango.Font) GObject.Internal.InstanceWrapper.WrapHandle<Pango.Font>(font, false);
+					Pango.Font fontOwned = GObject.Internal.InstanceWrapper.WrapHandle<Pango.Font>(font, false);
 					Pango.Font __result;
 					__result = managedCallback(replayOwned, fontOwned);
 					if (__result != null)

@@ -30,7 +30,7 @@ namespace Gsk.Internal {
 			NativeCallback = (IntPtr replay, IntPtr font, IntPtr userData) => {
 				try {
 					Gsk.RenderReplay replayOwned = new Gsk.RenderReplay(Gsk.Internal.RenderReplayOwnedHandle.FromUnowned(replay));
-					Pango.Font fontOwned = (Pango.Font) GObject.Internal.InstanceWrapper.WrapHandle<Pango.Font>(font, false);
+					Pango.Font fontOwned = GObject.Internal.InstanceWrapper.WrapHandle<Pango.Font>(font, false);
 					Pango.Font __result;
 					__result = managedCallback(replayOwned, fontOwned);
 					if (__result != null)

@@ -23,7 +23,7 @@ namespace Gsk.Internal {
 					Gsk.RenderReplay replayOwned = new Gsk.RenderReplay(Gsk.Internal.RenderReplayOwnedHandle.FromUnowned(replay));
 					// The false flag means the texture wrapper does not take ownership of the
 					// borrowed texture.
-					Gdk.Texture textureOwned = (Gdk.Texture) GObject.Internal.InstanceWrapper.WrapHandle<Gdk.Texture>(texture, false);
+					Gdk.Texture textureOwned = GObject.Internal.InstanceWrapper.WrapHandle<Gdk.Texture>(texture, false);
 					Gdk.Texture __result;
 					__result = managedCallback(replayOwned, textureOwned);
 					gch.Free();

@@ -22,7 +22,7 @@ namespace Gsk.Internal {
 			NativeCallback = (IntPtr replay, IntPtr texture, IntPtr userData) => {
 				try {
 					Gsk.RenderReplay replayOwned = new Gsk.RenderReplay(Gsk.Internal.RenderReplayOwnedHandle.FromUnowned(replay));
-					Gdk.Texture textureOwned = (Gdk.Texture) GObject.Internal.InstanceWrapper.WrapHandle<Gdk.Texture>(texture, false);
+					Gdk.Texture textureOwned = GObject.Internal.InstanceWrapper.WrapHandle<Gdk.Texture>(texture, false);
 					Gdk.Texture __result;
 					__result = managedCallback(replayOwned, textureOwned);
 					if (__result != null)
