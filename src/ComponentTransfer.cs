@@ -138,17 +138,15 @@ public sealed class ComponentTransfer : GLib.BoxedRecord, GObject.GTypeProvider,
     {
         // Takes raw pointers, not wrappers, so the caller must keep both transfers alive for the
         // call.
-        var result = Gsk.Internal.ComponentTransfer.Equal(self, other);
-        return result;
+        return Gsk.Internal.ComponentTransfer.Equal(self, other);
     }
 
     ///<summary>Creates a copy of a component transfer</summary>
     [Version("4.20")]
     public ComponentTransfer Copy()
     {
-        var selfHandle = Handle;
         // The copy gets its own owned wrapper, so it is disposed independently of this instance.
-        var ptr = Gsk.Internal.ComponentTransfer.Copy(selfHandle);
+        var ptr = Gsk.Internal.ComponentTransfer.Copy(Handle);
         return new ComponentTransfer(ptr);
     }
 
@@ -156,9 +154,8 @@ public sealed class ComponentTransfer : GLib.BoxedRecord, GObject.GTypeProvider,
     [Version("4.20")]
     public void Free()
     {
-        var selfHandle = Handle;
-        Gsk.Internal.ComponentTransfer.Free(selfHandle);
-        selfHandle.SetHandleAsInvalid();
+        Gsk.Internal.ComponentTransfer.Free(Handle);
+        Handle.SetHandleAsInvalid();
     }
 
     nint GLib.BoxedRecord.GetHandle()

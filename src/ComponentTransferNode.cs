@@ -14,8 +14,7 @@ public class ComponentTransferNode : RenderNode
     [Version("4.20")]
     public RenderNode GetChild()
     {
-        var selfHandle = Handle;
-        var ptr = Gsk.Internal.ComponentTransferNode.GetChild(selfHandle);
+        var ptr = Gsk.Internal.ComponentTransferNode.GetChild(Handle);
         // Each call builds a new RenderNode wrapper around the child pointer.
         return new RenderNode(ptr);
     }
@@ -25,8 +24,7 @@ public class ComponentTransferNode : RenderNode
     [Version("4.20")]
     public ComponentTransfer GetTransfer(Gdk.ColorChannel component)
     {
-        var selfHandle = Handle;
-        var ptr = Gsk.Internal.ComponentTransferNode.GetTransfer(selfHandle, component);
+        var ptr = Gsk.Internal.ComponentTransferNode.GetTransfer(Handle, component);
         // OwnedCopy gives the result its own handle, so disposing the returned transfer leaves the
         // node's transfer alone.
         return new ComponentTransfer(ptr.OwnedCopy());

@@ -22,8 +22,7 @@ public static class Functions
     public static bool ComponentTransferEqual(nint self, nint other)
     {
         // Raw pointers are passed straight through; both must stay valid for the call.
-        var result = Gsk.Internal.Functions.ComponentTransferEqual(self, other);
-        return result;
+        return Gsk.Internal.Functions.ComponentTransferEqual(self, other);
     }
 
     ///<summary>Parses a path from the given string.</summary>
@@ -50,8 +49,7 @@ public static class Functions
         {
             return null;
         }
-        var result = new Path(ptr);
-        return result;
+        return new Path(ptr);
     }
 
     ///<summary>The error domain for serializing and deserializing `GskRenderNodes`.</summary>
@@ -63,8 +61,7 @@ public static class Functions
     ///</remarks>
     public static GLib.Quark SerializationErrorQuark()
     {
-        var result = (GLib.Quark) Gsk.Internal.Functions.SerializationErrorQuark();
-        return result;
+        return (GLib.Quark) Gsk.Internal.Functions.SerializationErrorQuark();
     }
 
     ///<summary>Checks if two [struct@Gsk.Stroke] values are identical.</summary>
@@ -74,8 +71,7 @@ public static class Functions
     public static bool StrokeEqual(nint stroke1, nint stroke2)
     {
         // Raw pointers to two strokes; both must stay valid for the call.
-        var result = Gsk.Internal.Functions.StrokeEqual(stroke1, stroke2);
-        return result;
+        return Gsk.Internal.Functions.StrokeEqual(stroke1, stroke2);
     }
 
     ///<summary>Parses the given string into a transform.</summary>
@@ -91,8 +87,7 @@ public static class Functions
     {
         // The UTF-8 string is disposed when the method returns, after the native call.
         using var @stringPtr = GLib.Internal.NonNullableUtf8StringOwnedHandle.Create(@string);
-        Gsk.Internal.TransformOwnedHandle outTransformPtr;
-        var result = Gsk.Internal.Functions.TransformParse(@stringPtr, out outTransformPtr);
+        var result = Gsk.Internal.Functions.TransformParse(@stringPtr, out var outTransformPtr);
         // outTransform is assigned whether or not parsing succeeded, so check the returned bool
         // before using it.
         outTransform = new Transform(outTransformPtr);
@@ -103,13 +98,11 @@ public static class Functions
     [Version("4.6")]
     public static RenderNode? ValueDupRenderNode(GObject.Value value)
     {
-        var valueHandle = value.Handle;
-        var ptr = Gsk.Internal.Functions.ValueDupRenderNode(valueHandle);
+        var ptr = Gsk.Internal.Functions.ValueDupRenderNode(value.Handle);
         // A zero pointer means the value holds no node, reported as null.
         if (ptr != IntPtr.Zero)
         {
-            var result = new RenderNode(ptr);
-            return result;
+            return new RenderNode(ptr);
         }
         return null;
     }
@@ -118,13 +111,11 @@ public static class Functions
     [Version("4.6")]
     public static RenderNode? ValueGetRenderNode(GObject.Value value)
     {
-        var valueHandle = value.Handle;
-        var ptr = Gsk.Internal.Functions.ValueGetRenderNode(valueHandle);
+        var ptr = Gsk.Internal.Functions.ValueGetRenderNode(value.Handle);
         // Same null rule as ValueDupRenderNode: zero means no node in the value.
         if (ptr != IntPtr.Zero)
         {
-            var result = new RenderNode(ptr);
-            return result;
+            return new RenderNode(ptr);
         }
         return null;
     }
@@ -134,10 +125,8 @@ public static class Functions
     [Version("4.6")]
     public static void ValueSetRenderNode(GObject.Value value, RenderNode node)
     {
-        var valueHandle = value.Handle;
         // No extra reference is taken here; per the summary, the value references the node itself.
-        var nodeHandle = node.Handle;
-        Gsk.Internal.Functions.ValueSetRenderNode(valueHandle, nodeHandle);
+        Gsk.Internal.Functions.ValueSetRenderNode(value.Handle, node.Handle);
     }
 
     ///<summary>Sets `value` to reference `node`.</summary>
@@ -151,7 +140,6 @@ public static class Functions
     [Version("4.6")]
     public static void ValueTakeRenderNode(GObject.Value value, RenderNode? node)
     {
-        var valueHandle = value.Handle;
         // A null node is passed on as IntPtr.Zero.
         var nodeHandle = node?.Handle;
         if (nodeHandle != null)
@@ -160,6 +148,6 @@ public static class Functions
             // value while the managed node keeps its own.
             GObject.Internal.Object.Ref(nodeHandle.Value);
         }
-        Gsk.Internal.Functions.ValueTakeRenderNode(valueHandle, nodeHandle ?? IntPtr.Zero);
+        Gsk.Internal.Functions.ValueTakeRenderNode(value.Handle, nodeHandle ?? IntPtr.Zero);
     }
 }

@@ -52,8 +52,7 @@ namespace Gsk {
 		{
 			IntPtr rawRet = Gsk.Internal.RenderReplay.Default(Handle, node.Handle);
 			// A null native result turns into a null wrapper, not into an exception.
-			Gsk.RenderNode? ret = rawRet == IntPtr.Zero ? null : new Gsk.RenderNode(rawRet);
-			return ret;
+			return rawRet == IntPtr.Zero ? null : new Gsk.RenderNode(rawRet);
 		}
 
 		/// <summary>
@@ -87,8 +86,7 @@ namespace Gsk {
 		{
 			IntPtr rawRet = Gsk.Internal.RenderReplay.FilterNode(Handle, node.Handle);
 			// A zero pointer from the filter becomes null, which callers must handle.
-			Gsk.RenderNode? ret = rawRet == IntPtr.Zero ? null : new Gsk.RenderNode(rawRet);
-			return ret;
+			return rawRet == IntPtr.Zero ? null : new Gsk.RenderNode(rawRet);
 		}
 
 		/// <summary>

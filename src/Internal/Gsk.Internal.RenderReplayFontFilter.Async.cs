@@ -27,8 +27,7 @@ namespace Gsk.Internal {
 					// The false flag means the font wrapper does not take ownership of the
 					// borrowed font.
 					Pango.Font fontOwned = GObject.Internal.InstanceWrapper.WrapHandle<Pango.Font>(font, false);
-					Pango.Font __result;
-					__result = managedCallback(replayOwned, fontOwned);
+					Pango.Font __result = managedCallback(replayOwned, fontOwned);
 					gch.Free();
 					if (__result != null)
 						GObject.Internal.Object.Ref(__result.Handle.DangerousGetHandle());

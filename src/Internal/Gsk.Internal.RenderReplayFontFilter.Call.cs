@@ -22,8 +22,7 @@ namespace Gsk.Internal {
 					// Copies the borrowed replay so the wrapper owns its own handle.
 					Gsk.RenderReplay replayOwned = new Gsk.RenderReplay(Gsk.Internal.RenderReplayOwnedHandle.FromUnowned(replay));
 					Pango.Font fontOwned = GObject.Internal.InstanceWrapper.WrapHandle<Pango.Font>(font, false);
-					Pango.Font __result;
-					__result = managedCallback(replayOwned, fontOwned);
+					Pango.Font __result = managedCallback(replayOwned, fontOwned);
 					if (__result != null)
 						GObject.Internal.Object.Ref(__result.Handle.DangerousGetHandle());
 					return __result?.Handle.DangerousGetHandle() ?? IntPtr.Zero;

@@ -31,8 +31,7 @@ namespace Gsk.Internal {
 				try {
 					Gsk.RenderReplay replayOwned = new Gsk.RenderReplay(Gsk.Internal.RenderReplayOwnedHandle.FromUnowned(replay));
 					Pango.Font fontOwned = GObject.Internal.InstanceWrapper.WrapHandle<Pango.Font>(font, false);
-					Pango.Font __result;
-					__result = managedCallback(replayOwned, fontOwned);
+					Pango.Font __result = managedCallback(replayOwned, fontOwned);
 					if (__result != null)
 						GObject.Internal.Object.Ref(__result.Handle.DangerousGetHandle());
 					return __result?.Handle.DangerousGetHandle() ?? IntPtr.Zero;

@@ -33,8 +33,7 @@ namespace Gsk.Internal {
 					// Render node wrappers hold the bare pointer, so the borrowed node is wrapped
 					// as it is.
 					Gsk.RenderNode nodeOwned = new Gsk.RenderNode(node);
-					Gsk.RenderNode __result;
-					__result = managedCallback(replayOwned, nodeOwned);
+					Gsk.RenderNode __result = managedCallback(replayOwned, nodeOwned);
 					// The native caller owns the returned reference; a null result drops the node.
 					if (__result != null)
 						GObject.Internal.Object.Ref(__result.Handle);

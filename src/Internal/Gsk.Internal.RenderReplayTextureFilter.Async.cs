@@ -24,8 +24,7 @@ namespace Gsk.Internal {
 					// The false flag means the texture wrapper does not take ownership of the
 					// borrowed texture.
 					Gdk.Texture textureOwned = GObject.Internal.InstanceWrapper.WrapHandle<Gdk.Texture>(texture, false);
-					Gdk.Texture __result;
-					__result = managedCallback(replayOwned, textureOwned);
+					Gdk.Texture __result = managedCallback(replayOwned, textureOwned);
 					gch.Free();
 					if (__result != null)
 						GObject.Internal.Object.Ref(__result.Handle.DangerousGetHandle());

@@ -31,8 +31,7 @@ namespace Gsk.Internal {
 				try {
 					Gsk.RenderReplay replayOwned = new Gsk.RenderReplay(Gsk.Internal.RenderReplayOwnedHandle.FromUnowned(replay));
 					Gdk.Texture textureOwned = GObject.Internal.InstanceWrapper.WrapHandle<Gdk.Texture>(texture, false);
-					Gdk.Texture __result;
-					__result = managedCallback(replayOwned, textureOwned);
+					Gdk.Texture __result = managedCallback(replayOwned, textureOwned);
 					if (__result != null)
 						GObject.Internal.Object.Ref(__result.Handle.DangerousGetHandle());
 					return __result?.Handle.DangerousGetHandle() ?? IntPtr.Zero;
