@@ -13,7 +13,7 @@ namespace Gsk {
 		/// Gets the child node that is getting composited.
 		/// </summary>
 		/// <returns>
-		///     the child /render node
+		///     the child render node
 		/// </returns>
 		[Version ("4.22")]
 		public Gsk.RenderNode GetChild()
@@ -27,7 +27,7 @@ namespace Gsk {
 		/// Gets the mask node that is getting composited.
 		/// </summary>
 		/// <returns>
-		///     the mask /render node
+		///     the mask render node
 		/// </returns>
 		[Version ("4.22")]
 		public Gsk.RenderNode GetMask()

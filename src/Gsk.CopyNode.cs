@@ -12,7 +12,7 @@ namespace Gsk {
 		/// Gets the child node that is getting themed.
 		/// </summary>
 		/// <returns>
-		///     the child /render node
+		///     the child render node
 		/// </returns>
 		[Version ("4.22")]
 		public Gsk.RenderNode GetChild()

@@ -13,7 +13,7 @@ namespace Gsk {
 		/// Gets the child node isolated by this node.
 		/// </summary>
 		/// <returns>
-		///     the child /render node
+		///     the child render node
 		/// </returns>
 		[Version ("4.22")]
 		public Gsk.RenderNode GetChild()

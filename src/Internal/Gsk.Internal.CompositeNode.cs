@@ -19,10 +19,10 @@ namespace Gsk.Internal {
 		/// Gets the child node that is getting composited.
 		/// </summary>
 		/// <param name="node">
-		///     a /render node
+		///     a render node
 		/// </param>
 		/// <returns>
-		///     the child /render node
+		///     the child render node
 		/// </returns>
 		[DllImport ("Gsk", EntryPoint="gsk_composite_node_get_child")]
 		[Version ("4.22")]
@@ -32,10 +32,10 @@ namespace Gsk.Internal {
 		/// Gets the mask node that is getting composited.
 		/// </summary>
 		/// <param name="node">
-		///     a /render node
+		///     a render node
 		/// </param>
 		/// <returns>
-		///     the mask /render node
+		///     the mask render node
 		/// </returns>
 		[DllImport ("Gsk", EntryPoint="gsk_composite_node_get_mask")]
 		[Version ("4.22")]
@@ -46,7 +46,7 @@ namespace Gsk.Internal {
 		/// parent’s child node onto the mask node.
 		/// </summary>
 		/// <param name="node">
-		///     a /render node
+		///     a render node
 		/// </param>
 		/// <returns>
 		///     the compositing operator to use

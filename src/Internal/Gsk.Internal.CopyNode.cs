@@ -18,10 +18,10 @@ namespace Gsk.Internal {
 		/// Gets the child node that is getting themed.
 		/// </summary>
 		/// <param name="node">
-		///     a /render node
+		///     a render node
 		/// </param>
 		/// <returns>
-		///     the child /render node
+		///     the child render node
 		/// </returns>
 		[DllImport ("Gsk", EntryPoint="gsk_copy_node_get_child")]
 		[Version ("4.22")]

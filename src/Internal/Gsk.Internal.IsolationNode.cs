@@ -19,10 +19,10 @@ namespace Gsk.Internal {
 		/// Gets the child node isolated by this node.
 		/// </summary>
 		/// <param name="node">
-		///     a /render node
+		///     a render node
 		/// </param>
 		/// <returns>
-		///     the child /render node
+		///     the child render node
 		/// </returns>
 		[DllImport ("Gsk", EntryPoint="gsk_isolation_node_get_child")]
 		[Version ("4.22")]
@@ -32,7 +32,7 @@ namespace Gsk.Internal {
 		/// Retrieves the isolated features of the isolation node.
 		/// </summary>
 		/// <param name="node">
-		///     a /render node
+		///     a render node
 		/// </param>
 		/// <returns>
 		///     the isolated features of this node.

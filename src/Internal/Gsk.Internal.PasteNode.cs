@@ -20,7 +20,7 @@ namespace Gsk.Internal {
 		/// depth are placed on top of nodes with a lower stack depth.
 		/// </summary>
 		/// <param name="node">
-		///     a /render node
+		///     a render node
 		/// </param>
 		/// <returns>
 		///     the depth of the paste node
