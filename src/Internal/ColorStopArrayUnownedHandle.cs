@@ -41,8 +41,8 @@ namespace Gsk.Internal {
 			var procPtr = handle;
 			for (var i = 0; i < length; i++)
 			{
-				var handle = new ColorStopUnownedHandle (procPtr).Copy ();
-				result[i] = new Gsk.ColorStop (handle);
+				var stopHandle = new ColorStopUnownedHandle (procPtr).Copy ();
+				result[i] = new Gsk.ColorStop (stopHandle);
 				// The stride is the managed size of ColorStopData, so it must match the native
 				// layout; with a 20-byte size, stop 3 would start at offset 60.
 				procPtr += Marshal.SizeOf<ColorStopData> ();
